@@ -855,10 +855,7 @@ namespace GarminEfficiency {
                         TreeNode efficiencySegmentNode = new TreeNode();
                         efficiencySegmentNode.Text = "Lap " + (index + 1) + " - " + GetEfficiencyMessage(tcx.Efficiency.subEfficiency[index]);
                         efficiencySegmentNode.Tag = tcx;
-                        // The lap node is found by the root node's Name. If two files share a
-                        // short name, the lookup returns the first match, and laps can be attached
-                        // under another file's node.
-                        treeView1.Nodes[shortname].Nodes.Add(efficiencySegmentNode);
+                        rootNode.Nodes.Add(efficiencySegmentNode);
                     }
                 } 
             }

@@ -1,0 +1,79 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace GarminEfficiency.Tests {
+
+    public class GarminEfficiencyTests {
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>
+        /// Builds the form as Main does, with a resting heart rate set so that no dialog opens.
+        /// </summary>
+        private static GarminEfficiency Start(params string[] args)
+        {
+            Properties.Settings.Default.RestingHR = 50;
+            return new GarminEfficiency(args);
+        }
+
+        [Fact]
+        public void OneFileIsListedWithItsLapsAndCharted()
+        {
+            using (GarminEfficiency form = Start("sample.tcx")) {
+                TreeView tree = Field<TreeView>(form, "treeView1");
+                Assert.Single(tree.Nodes);
+                TreeNode file = tree.Nodes[0];
+                Assert.StartsWith(" - Efficiency GPS 122.74", file.Text);
+                Assert.Contains(", Footpod 121.31", file.Text);
+                Assert.Equal(2, file.Nodes.Count);
+                Assert.StartsWith("Lap 1 - Efficiency GPS 122.39", file.Nodes[0].Text);
+                Assert.StartsWith("Lap 2 - Efficiency GPS 123.04", file.Nodes[1].Text);
+
+                // Selecting draws the smoothed GPS and footpod lines that the settings show.
+                form.Show();
+                object plot = Field<object>(form, "plotSurface2D1");
+                tree.SelectedNode = file.Nodes[1];
+                Assert.Equal(Color.Red, file.Nodes[1].ForeColor);
+                Assert.Equal(2, Field<IList>(plot, "plots").Count);
+                tree.SelectedNode = file;
+                Assert.Equal(Color.Black, file.Nodes[1].ForeColor);
+                Assert.Equal(2, Field<IList>(plot, "plots").Count);
+            }
+        }
+
+        [Fact]
+        public void StartWithoutArgumentsListsTheDeviceFolder()
+        {
+            string config = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            string devices = Path.Combine(config, "GARMIN", "Devices");
+            Directory.CreateDirectory(Path.Combine(devices, "Forerunner", "History"));
+            File.Copy("sample.tcx", Path.Combine(devices, "Forerunner", "History", "run.tcx"));
+            File.Copy("sample.tcx", Path.Combine(devices, "Forerunner", "run.tcx"));
+            File.Copy("sample.tcx", Path.Combine(devices, "last.tcx"));
+            File.Copy("sample.tcx", Path.Combine(devices, "Forerunner", "UserProfile.tcx"));
+            string saved = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+            try {
+                using (GarminEfficiency form = Start()) {
+                    TreeView tree = Field<TreeView>(form, "treeView1");
+                    // The last found first; files of the same name each keep their own laps.
+                    Assert.Equal(3, tree.Nodes.Count);
+                    Assert.Equal("last.tcx", tree.Nodes[0].Name);
+                    Assert.Equal("run.tcx", tree.Nodes[1].Name);
+                    Assert.Equal("run.tcx", tree.Nodes[2].Name);
+                    foreach (TreeNode file in tree.Nodes) Assert.Equal(2, file.Nodes.Count);
+                }
+            } finally {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", saved);
+            }
+        }
+    }
+}
