@@ -46,6 +46,9 @@ namespace GarminEfficiency.Tests {
                 tree.SelectedNode = file;
                 Assert.Equal(Color.Black, file.Nodes[1].ForeColor);
                 Assert.Equal(2, Field<IList>(plot, "plots").Count);
+                // A display option redraws the chart with its line.
+                Field<CheckBox>(form, "RawGPSCheckBox").Checked = true;
+                Assert.Equal(3, Field<IList>(plot, "plots").Count);
             }
         }
 
@@ -54,22 +57,40 @@ namespace GarminEfficiency.Tests {
         {
             string config = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             string devices = Path.Combine(config, "GARMIN", "Devices");
-            Directory.CreateDirectory(Path.Combine(devices, "Forerunner", "History"));
-            File.Copy("sample.tcx", Path.Combine(devices, "Forerunner", "History", "run.tcx"));
+            string history = Path.Combine(devices, "Forerunner", "History");
+            Directory.CreateDirectory(history);
+            File.Copy("sample.tcx", Path.Combine(history, "run.tcx"));
+            File.WriteAllText(Path.Combine(history, "nohr.tcx"), "<TrainingCenterDatabase xmlns=\"http://www.garmin.com/xmlschemas/TrainingCenterDatabase/v2\"/>");
             File.Copy("sample.tcx", Path.Combine(devices, "Forerunner", "run.tcx"));
-            File.Copy("sample.tcx", Path.Combine(devices, "last.tcx"));
             File.Copy("sample.tcx", Path.Combine(devices, "Forerunner", "UserProfile.tcx"));
+            File.WriteAllText(Path.Combine(devices, "last.tcx"), "not a TCX file");
             string saved = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             try {
                 using (GarminEfficiency form = Start()) {
                     TreeView tree = Field<TreeView>(form, "treeView1");
-                    // The last found first; files of the same name each keep their own laps.
-                    Assert.Equal(3, tree.Nodes.Count);
-                    Assert.Equal("last.tcx", tree.Nodes[0].Name);
-                    Assert.Equal("run.tcx", tree.Nodes[1].Name);
-                    Assert.Equal("run.tcx", tree.Nodes[2].Name);
-                    foreach (TreeNode file in tree.Nodes) Assert.Equal(2, file.Nodes.Count);
+                    // The last found first, the user profile left out.
+                    Assert.Equal(4, tree.Nodes.Count);
+                    TreeNode bad = tree.Nodes[0];
+                    Assert.Equal("last.tcx", bad.Name);
+                    Assert.StartsWith("last.tcx - Data at the root level is invalid", bad.Text);
+                    TreeNode noHeartRate = tree.Nodes["nohr.tcx"];
+                    Assert.Equal("nohr.tcx - No heart rate data found", noHeartRate.Text);
+                    // Files of the same name each keep their own laps.
+                    TreeNode[] runs = tree.Nodes.Find("run.tcx", false);
+                    Assert.Equal(2, runs.Length);
+                    foreach (TreeNode run in runs) Assert.Equal(2, run.Nodes.Count);
+
+                    // Selecting a file that has no efficiency clears the chart.
+                    form.Show();
+                    IList plots = Field<IList>(Field<object>(form, "plotSurface2D1"), "plots");
+                    tree.SelectedNode = runs[0];
+                    Assert.NotEmpty(plots);
+                    tree.SelectedNode = bad;
+                    Assert.Empty(plots);
+                    tree.SelectedNode = runs[1];
+                    tree.SelectedNode = noHeartRate;
+                    Assert.Empty(plots);
                 }
             } finally {
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", saved);
