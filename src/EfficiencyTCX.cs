@@ -35,11 +35,13 @@ namespace GarminEfficiency {
             try {
                 XDocument document = XDocument.Load(filename);
                 EfficiencySegment activity = new EfficiencySegment();
+                DateTime? trackStart = null;
                 foreach (XElement lapElement in document.Root.Elements(tcx + "Activities").Elements(tcx + "Activity").Elements(tcx + "Lap")) {
                     EfficiencySegment lap = new EfficiencySegment();
-                    // Each pause starts a new Track, so no sample spans a pause.
+                    // Each pause starts a new Track within its Lap, so no sample spans a pause; a new
+                    // Lap's first Track carries on the time since the last pause.
                     foreach (XElement track in lapElement.Elements(tcx + "Track")) {
-                        DateTime? trackStart = null;
+                        if (track != lapElement.Element(tcx + "Track")) trackStart = null;
                         XElement previous = null;
                         DateTime previousTime = DateTime.MinValue;
                         foreach (XElement point in track.Elements(tcx + "Trackpoint")) {

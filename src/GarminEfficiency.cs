@@ -1043,10 +1043,10 @@ namespace GarminEfficiency {
                     offset++;
                 }
                 // The gap runs to the end of the array, so there is no right-hand value; the last
-                // known elevation is carried forward.
+                // known elevation is carried forward. A gap from slot 0 has none, so it is flat ground.
                 if (i+offset == elevationsSummed.Length)  {
                     for (int k = 0; i + k < elevationsAvgd.Length && double.IsNaN(elevationsAvgd[i + k]); k++) {
-                        elevationsAvgd[i + k] = elevationsAvgd[i - 1];
+                        elevationsAvgd[i + k] = i == 0 ? 0 : elevationsAvgd[i - 1];
                     }
                     
                 } else {

@@ -40,9 +40,11 @@ namespace GarminEfficiency.Tests {
             // The distance goes on across the lap boundary.
             Assert.Equal(664.15, lap1[12].cumulativeDistanceMetersGPS, 2);
             Assert.Equal(709.75, lap2[0].cumulativeDistanceMetersGPS, 2);
-            // Lap 2 has 7 samples before its pause; the first after it is 15 s into its Track,
-            // and the point without a heart rate is skipped, so the next sample spans 30 s.
-            Assert.Equal(105, lap2[6].secondsSincePause);
+            // A new lap is no pause: lap 2's 7 samples before its pause count from the activity's
+            // start. The first after it is 15 s into its Track, and the point without a heart
+            // rate is skipped, so the next sample spans 30 s.
+            Assert.Equal(225, lap2[0].secondsSincePause);
+            Assert.Equal(315, lap2[6].secondsSincePause);
             Assert.Equal(15, lap2[7].secondsSincePause);
             Assert.Equal(75, lap2[10].secondsSincePause);
             Assert.Equal(0, lap1[5].distanceMetersFP);

@@ -53,6 +53,23 @@ namespace GarminEfficiency.Tests {
         }
 
         [Fact]
+        public void ActivityWithoutAltitudeIsCharted()
+        {
+            string filename = Path.GetTempFileName();
+            File.WriteAllText(filename, "<TrainingCenterDatabase xmlns=\"http://www.garmin.com/xmlschemas/TrainingCenterDatabase/v2\"><Activities><Activity><Lap><Track>"
+                + "<Trackpoint><Time>2026-06-01T07:00:00Z</Time><DistanceMeters>0</DistanceMeters><HeartRateBpm><Value>150</Value></HeartRateBpm><SensorState>Present</SensorState></Trackpoint>"
+                + "<Trackpoint><Time>2026-06-01T07:00:15Z</Time><DistanceMeters>50</DistanceMeters><HeartRateBpm><Value>152</Value></HeartRateBpm><SensorState>Present</SensorState></Trackpoint>"
+                + "<Trackpoint><Time>2026-06-01T07:00:30Z</Time><DistanceMeters>101</DistanceMeters><HeartRateBpm><Value>154</Value></HeartRateBpm><SensorState>Present</SensorState></Trackpoint>"
+                + "</Track></Lap></Activity></Activities></TrainingCenterDatabase>");
+            using (GarminEfficiency form = Start(filename)) {
+                TreeView tree = Field<TreeView>(form, "treeView1");
+                form.Show();
+                tree.SelectedNode = tree.Nodes[0];
+                Assert.Equal(2, Field<IList>(Field<object>(form, "plotSurface2D1"), "plots").Count);
+            }
+        }
+
+        [Fact]
         public void StartWithoutArgumentsListsTheDeviceFolder()
         {
             string config = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
