@@ -35,24 +35,24 @@ namespace GarminEfficiency {
             try {
                 XDocument document = XDocument.Load(filename);
                 EfficiencySegment activity = new EfficiencySegment();
-                DateTime? trackStart = null;
+                DateTime? pauseEnd = null;
                 foreach (XElement lapElement in document.Root.Elements(tcx + "Activities").Elements(tcx + "Activity").Elements(tcx + "Lap")) {
                     EfficiencySegment lap = new EfficiencySegment();
                     // Each pause starts a new Track within its Lap, so no sample spans a pause; a new
                     // Lap's first Track carries on the time since the last pause.
                     foreach (XElement track in lapElement.Elements(tcx + "Track")) {
-                        if (track != lapElement.Element(tcx + "Track")) trackStart = null;
+                        if (track != lapElement.Element(tcx + "Track")) pauseEnd = null;
                         XElement previous = null;
                         DateTime previousTime = DateTime.MinValue;
                         foreach (XElement point in track.Elements(tcx + "Trackpoint")) {
                             DateTime? time = (DateTime?)point.Element(tcx + "Time");
-                            if (trackStart == null) trackStart = time;
+                            if (pauseEnd == null) pauseEnd = time;
                             double? heartRate = (double?)point.Element(tcx + "HeartRateBpm")?.Element(tcx + "Value");
                             if (heartRate != null) FoundHeartRateData = true;
                             if (time == null || heartRate == null) continue;
                             if (previous != null) {
                                 EfficiencySegment sample = new EfficiencySegment(previous, point, (time.Value - previousTime).TotalSeconds, heartRate.Value, restingHR);
-                                sample.secondsSincePause = (time.Value - trackStart.Value).TotalSeconds;
+                                sample.secondsSincePause = (time.Value - pauseEnd.Value).TotalSeconds;
                                 sample.cumulativeDistanceMetersGPS = activity.distanceMetersGPS + lap.distanceMetersGPS + sample.distanceMetersGPS;
                                 lap.Add(sample);
                             }
