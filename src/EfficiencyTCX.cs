@@ -43,6 +43,7 @@ namespace GarminEfficiency {
                     foreach (XElement track in lapElement.Elements(tcx + "Track")) {
                         if (track != lapElement.Element(tcx + "Track")) pauseEnd = null;
                         XElement previous = null;
+                        XElement previousPosition = null;
                         DateTime previousTime = DateTime.MinValue;
                         foreach (XElement point in track.Elements(tcx + "Trackpoint")) {
                             DateTime? time = (DateTime?)point.Element(tcx + "Time");
@@ -51,12 +52,13 @@ namespace GarminEfficiency {
                             if (heartRate != null) FoundHeartRateData = true;
                             if (time == null || heartRate == null) continue;
                             if (previous != null) {
-                                EfficiencySegment sample = new EfficiencySegment(previous, point, (time.Value - previousTime).TotalSeconds, heartRate.Value, restingHR);
+                                EfficiencySegment sample = new EfficiencySegment(previous, previousPosition, point, (time.Value - previousTime).TotalSeconds, heartRate.Value, restingHR);
                                 sample.secondsSincePause = (time.Value - pauseEnd.Value).TotalSeconds;
                                 sample.cumulativeDistanceMetersGPS = activity.distanceMetersGPS + lap.distanceMetersGPS + sample.distanceMetersGPS;
                                 lap.Add(sample);
                             }
                             previous = point;
+                            previousPosition = point.Element(tcx + "Position") ?? previousPosition;
                             previousTime = time.Value;
                         }
                     }
@@ -97,12 +99,12 @@ namespace GarminEfficiency {
 
             /// <summary>
             /// The sample from trackpoint "from" to trackpoint "to", "seconds" apart, at the heart rate
-            /// of "to".
+            /// of "to". Its GPS distance runs from "fromPosition", the last position in its Track before
+            /// "to", so none is lost over trackpoints that have none.
             /// </summary>
-            public EfficiencySegment(XElement from, XElement to, double seconds, double heartRate, int restingHR)
+            public EfficiencySegment(XElement from, XElement fromPosition, XElement to, double seconds, double heartRate, int restingHR)
             {
                 subEfficiency = null;
-                XElement fromPosition = from.Element(tcx + "Position");
                 XElement toPosition = to.Element(tcx + "Position");
                 if (fromPosition != null && toPosition != null) {
                     distanceMetersGPS = GreatCircleMeters((double)fromPosition.Element(tcx + "LatitudeDegrees"), (double)fromPosition.Element(tcx + "LongitudeDegrees"),

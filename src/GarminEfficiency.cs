@@ -741,6 +741,7 @@ namespace GarminEfficiency {
             this.MainMenuStrip = this.menuStrip1;
             this.Name = "GarminEfficiency";
             this.Text = "Ralvotor.com Garmin Efficiency";
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.GarminEfficiency_FormClosed);
             this.menuStrip1.ResumeLayout(false);
             this.menuStrip1.PerformLayout();
             this.splitContainer1.Panel1.ResumeLayout(false);
@@ -938,6 +939,14 @@ namespace GarminEfficiency {
             AskForRHR();
         }
 
+        /// <summary>
+        /// Keeps the display options, which the controls write to the settings, for the next start.
+        /// </summary>
+        private void GarminEfficiency_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            Properties.Settings.Default.Save();
+        }
+
         #region GUI
         /// <summary>
         /// Remembers the red-highlighted node so it can be reset to black when the selection
@@ -1082,9 +1091,12 @@ namespace GarminEfficiency {
         {
             plotSurface2D1.Clear();
             List<EfficiencyTCX.EfficiencySegment> list = efficiency.getAllSubEfficiencies();
-            // An empty segment list leaves the chart cleared. GetElevations would fail on an empty
-            // list.
-            if (list.Count == 0) return;
+            // An empty segment list leaves the chart cleared, and redrawn so that the last one
+            // goes. GetElevations would fail on an empty list.
+            if (list.Count == 0) {
+                plotSurface2D1.Refresh();
+                return;
+            }
             // Divisor from meters to display units: 1000 for km, 1609 for miles.
             double divideBy = KmCheckBox.Checked ? 1000 : 1609 /* m -> mi */;
             double start = list[0].cumulativeDistanceMetersGPS;
@@ -1120,14 +1132,16 @@ namespace GarminEfficiency {
             int datacounter=0;
             double cumulativeDistanceMetersGPS=0;
             double cumulativeDistanceMetersFP = 0;
-            // Seeded with the extremes so the first segment always replaces both values.
+            // Seeded with the extremes so the first reading always replaces both values.
             double elevMin=double.MaxValue;
             double elevMax=double.MinValue;
             int pauseSeconds = (int)PostPauseNumericUpDown.Value;
 
-            // work out minimum and maximum elevation
+            // work out minimum and maximum elevation; a zero elevation is no reading, as in
+            // GetElevations, and is left out.
             foreach (EfficiencyTCX.EfficiencySegment next in list) {
                 EfficiencyTCX.EfficiencySegment segment = next;
+                if (segment.elevationAbs == 0) continue;
                 elevMin = Math.Min(elevMin, segment.elevationAbs);
                 elevMax = Math.Max(elevMax, segment.elevationAbs);
             }
@@ -1145,8 +1159,9 @@ namespace GarminEfficiency {
                     distancemilesGPS[datacounter] = cumulativeDistanceMetersGPS / divideBy;
                     // Scales elevation into a fixed band of 150 to 200 on the efficiency axis, so
                     // the profile is drawn above the efficiency lines. If every elevation is
-                    // equal, the range is 0 and every value becomes NaN.
-                    elevation[datacounter] = (segment.elevationAbs - elevMin)/(elevMax - elevMin)*50+150;
+                    // equal, the range is 0 and every value becomes NaN. A sample with no reading
+                    // is NaN, a gap.
+                    elevation[datacounter] = segment.elevationAbs == 0 ? double.NaN : (segment.elevationAbs - elevMin)/(elevMax - elevMin)*50+150;
                     efficiencyGPS[datacounter] = segment.Efficiency(true, false);
                     // With alignment on, footpod values are placed at the GPS distance, so both
                     // lines share one x position per sample.

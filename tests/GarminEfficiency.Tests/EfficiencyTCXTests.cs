@@ -21,6 +21,8 @@ namespace GarminEfficiency.Tests {
             Assert.Equal(2, tcx.Efficiency.subEfficiency.Count);
             // Worked out from the file: lap 1 runs 664.145 m by GPS and 630.9 m by footpod (the
             // 46.6 m sample whose SensorState is Absent left out) in 337.25 beats above resting.
+            // Its fourth trackpoint has no Position: the GPS distance over it is measured from the
+            // third, so none is lost.
             EfficiencyTCX.EfficiencySegment lap1 = tcx.Efficiency.subEfficiency[0];
             Assert.Equal(122.39, lap1.Efficiency(true, false), 2);
             Assert.Equal(116.27, lap1.Efficiency(false, false), 2);

@@ -20,6 +20,7 @@ namespace GarminEfficiency.Tests {
         /// </summary>
         private static GarminEfficiency Start(params string[] args)
         {
+            Properties.Settings.Default.Reset();
             Properties.Settings.Default.RestingHR = 50;
             return new GarminEfficiency(args);
         }
@@ -49,6 +50,15 @@ namespace GarminEfficiency.Tests {
                 // A display option redraws the chart with its line.
                 Field<CheckBox>(form, "RawGPSCheckBox").Checked = true;
                 Assert.Equal(3, Field<IList>(plot, "plots").Count);
+                // The elevation profile leaves a gap where lap 1's third sample has no altitude.
+                Field<CheckBox>(form, "ElevationCheckBox").Checked = true;
+                Assert.True(double.IsNaN(((NPlot.LinePlot)Field<IList>(plot, "plots")[0]).OrdinateData[2]));
+
+                // The options are kept for the next start.
+                form.Close();
+                Properties.Settings.Default.Reload();
+                Assert.True(Properties.Settings.Default.RawGPS);
+                Properties.Settings.Default.Reset();
             }
         }
 
@@ -60,12 +70,21 @@ namespace GarminEfficiency.Tests {
                 + "<Trackpoint><Time>2026-06-01T07:00:00Z</Time><DistanceMeters>0</DistanceMeters><HeartRateBpm><Value>150</Value></HeartRateBpm><SensorState>Present</SensorState></Trackpoint>"
                 + "<Trackpoint><Time>2026-06-01T07:00:15Z</Time><DistanceMeters>50</DistanceMeters><HeartRateBpm><Value>152</Value></HeartRateBpm><SensorState>Present</SensorState></Trackpoint>"
                 + "<Trackpoint><Time>2026-06-01T07:00:30Z</Time><DistanceMeters>101</DistanceMeters><HeartRateBpm><Value>154</Value></HeartRateBpm><SensorState>Present</SensorState></Trackpoint>"
+                + "</Track></Lap><Lap><Track>"
+                + "<Trackpoint><Time>2026-06-01T07:00:45Z</Time><DistanceMeters>150</DistanceMeters><HeartRateBpm><Value>154</Value></HeartRateBpm><SensorState>Present</SensorState></Trackpoint>"
                 + "</Track></Lap></Activity></Activities></TrainingCenterDatabase>");
             using (GarminEfficiency form = Start(filename)) {
                 TreeView tree = Field<TreeView>(form, "treeView1");
                 form.Show();
+                Control plot = Field<Control>(form, "plotSurface2D1");
                 tree.SelectedNode = tree.Nodes[0];
-                Assert.Equal(2, Field<IList>(Field<object>(form, "plotSurface2D1"), "plots").Count);
+                Assert.Equal(2, Field<IList>(plot, "plots").Count);
+                // A lap of one trackpoint has no sample: the chart is cleared on screen too.
+                bool redrawn = false;
+                plot.Invalidated += delegate { redrawn = true; };
+                tree.SelectedNode = tree.Nodes[0].Nodes[1];
+                Assert.Empty(Field<IList>(plot, "plots"));
+                Assert.True(redrawn);
             }
         }
 
