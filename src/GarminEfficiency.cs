@@ -540,7 +540,7 @@ namespace GarminEfficiency {
             this.SamplesNumericUpDown.TabIndex = 7;
             this.toolTip1.SetToolTip(this.SamplesNumericUpDown, "This is the number of samples of averaged data that are smoothed. ");
             this.SamplesNumericUpDown.Value = global::GarminEfficiency.Properties.Settings.Default.Samples;
-            this.SamplesNumericUpDown.ValueChanged += new System.EventHandler(this.numericUpDown1_ValueChanged);
+            this.SamplesNumericUpDown.ValueChanged += new System.EventHandler(this.SamplesNumericUpDown_ValueChanged);
             // 
             // SmoothedFootpodCheckBox
             // 
@@ -587,7 +587,7 @@ namespace GarminEfficiency {
             this.GradientGPSCheckBox.Text = "Show Gradient Adjust GPS";
             this.toolTip1.SetToolTip(this.GradientGPSCheckBox, resources.GetString("GradientGPSCheckBox.ToolTip"));
             this.GradientGPSCheckBox.UseVisualStyleBackColor = true;
-            this.GradientGPSCheckBox.CheckedChanged += new System.EventHandler(this.GradientCheckBox_CheckedChanged);
+            this.GradientGPSCheckBox.CheckedChanged += new System.EventHandler(this.GradientGPSCheckBox_CheckedChanged);
             // 
             // GradientFPCheckBox
             // 
@@ -699,7 +699,7 @@ namespace GarminEfficiency {
             this.IgnoreLessNumericUpDown.TabIndex = 0;
             this.toolTip1.SetToolTip(this.IgnoreLessNumericUpDown, resources.GetString("IgnoreLessNumericUpDown.ToolTip"));
             this.IgnoreLessNumericUpDown.Value = global::GarminEfficiency.Properties.Settings.Default.IgnoreLess;
-            this.IgnoreLessNumericUpDown.ValueChanged += new System.EventHandler(this.numericUpDown1_ValueChanged_1);
+            this.IgnoreLessNumericUpDown.ValueChanged += new System.EventHandler(this.IgnoreLessNumericUpDown_ValueChanged);
             // 
             // AlignCheckBox
             // 
@@ -888,7 +888,7 @@ namespace GarminEfficiency {
            
         }
 
-        public static void ShowInBrowswer(string webURL)
+        public static void ShowInBrowser(string webURL)
         {
             //create a new process and set the file name to our URL argument
             Process p = new Process();
@@ -931,7 +931,7 @@ namespace GarminEfficiency {
 
         private void onlineHelpToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ShowInBrowswer("http://efficiency.example/wiki/Running_Efficiency_Calculator");
+            ShowInBrowser("http://efficiency.example/wiki/Running_Efficiency_Calculator");
         }
 
         private void restingHeartRateToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1353,7 +1353,7 @@ namespace GarminEfficiency {
             RefreshGraphs();
         }
 
-        private void numericUpDown1_ValueChanged(object sender, EventArgs e)
+        private void SamplesNumericUpDown_ValueChanged(object sender, EventArgs e)
         {
             RefreshGraphs();
         }
@@ -1393,7 +1393,7 @@ namespace GarminEfficiency {
             RefreshGraphs();
         }
 
-        private void GradientCheckBox_CheckedChanged(object sender, EventArgs e)
+        private void GradientGPSCheckBox_CheckedChanged(object sender, EventArgs e)
         {
             RefreshGraphs();
         }
@@ -1419,7 +1419,7 @@ namespace GarminEfficiency {
 
         }
 
-        private void numericUpDown1_ValueChanged_1(object sender, EventArgs e) {
+        private void IgnoreLessNumericUpDown_ValueChanged(object sender, EventArgs e) {
             RefreshGraphs();
         }
 
