@@ -1013,7 +1013,6 @@ namespace GarminEfficiency {
             double start = list[0].cumulativeDistanceMetersGPS;
             int arraysize = (int)(list[list.Count - 1].cumulativeDistanceMetersGPS - start);
             int fullarraysize = arraysize+1;
-            double[] elevations = new double[fullarraysize];
             double[] elevationsSummed = new double[fullarraysize];
             double[] elevationsAvgd = new double[fullarraysize];
             double[] elevationCounters = new double[fullarraysize];
@@ -1083,8 +1082,7 @@ namespace GarminEfficiency {
                 gradients[i] = gradientRate;
             }
             int samples = (int)GradientAvgNumericUpDown.Value;
-            elevations = SmoothArray(gradients, samples);
-            return elevations;
+            return SmoothArray(gradients, samples);
         }
 
         private void DrawPoints(EfficiencyTCX.EfficiencySegment efficiency)
@@ -1139,16 +1137,14 @@ namespace GarminEfficiency {
 
             // work out minimum and maximum elevation; a zero elevation is no reading, as in
             // GetElevations, and is left out.
-            foreach (EfficiencyTCX.EfficiencySegment next in list) {
-                EfficiencyTCX.EfficiencySegment segment = next;
+            foreach (EfficiencyTCX.EfficiencySegment segment in list) {
                 if (segment.elevationAbs == 0) continue;
                 elevMin = Math.Min(elevMin, segment.elevationAbs);
                 elevMax = Math.Max(elevMax, segment.elevationAbs);
             }
 
             // now calculate the efficiency values
-            foreach (EfficiencyTCX.EfficiencySegment next in list) {
-                EfficiencyTCX.EfficiencySegment segment = next;
+            foreach (EfficiencyTCX.EfficiencySegment segment in list) {
                 cumulativeDistanceMetersGPS += segment.distanceMetersGPS;
                 cumulativeDistanceMetersFP += segment.distanceMetersFP;
                 // Samples inside the post-pause window are kept as NaN rather than removed. This
