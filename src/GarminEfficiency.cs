@@ -1089,10 +1089,10 @@ namespace GarminEfficiency {
         {
             plotSurface2D1.Clear();
             List<EfficiencyTCX.EfficiencySegment> list = efficiency.getAllSubEfficiencies();
-            // An empty segment list leaves the chart cleared, and redrawn so that the last one
-            // goes. GetElevations would fail on an empty list.
+            // An empty segment list clears the chart, as RefreshGraphs does for a bad file.
+            // GetElevations would fail on an empty list.
             if (list.Count == 0) {
-                plotSurface2D1.Refresh();
+                ClearCharts();
                 return;
             }
             // Divisor from meters to display units: 1000 for km, 1609 for miles.
